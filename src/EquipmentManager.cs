@@ -34,7 +34,7 @@ public class EquipmentManager : Singleton<EquipmentManager>
     private int m_Gold;
     public int Gold
     {
-        get { return 99998888; }
+        get { return m_Gold; }
         set 
         {
             m_Gold = value;
@@ -149,12 +149,27 @@ public class EquipmentManager : Singleton<EquipmentManager>
 
     public bool IsPurchase(equipmentType oType, int currentEquip)
     {
-        return true;
+        return GetSlots(oType)[currentEquip].m_Purchase;
     }
 
     public  bool IsUnlock(equipmentType oType, int currentEquip)
     {
-        return true;
+        return GetSlots(oType)[currentEquip].m_Unlock;
+    }
+
+    SaveGameInfo.Slot[] GetSlots(equipmentType oType)
+    {
+        switch (oType)
+        {
+            case equipmentType.Helmet:
+                return ProgressionManager.Instance.SaveGameInfo.m_Helmet;
+            case equipmentType.Armor:
+                return ProgressionManager.Instance.SaveGameInfo.m_Armor;
+            case equipmentType.Sword:
+                return ProgressionManager.Instance.SaveGameInfo.m_Sword;
+            default:
+                return ProgressionManager.Instance.SaveGameInfo.m_Horse;
+        }
     }
 
     /// <summary>

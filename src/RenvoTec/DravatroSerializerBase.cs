@@ -1,0 +1,7 @@
+namespace RenvoTec {
+	/// <summary>
+	/// Base of the serialization wrappers.
+	/// </summary>
+	public class DravatroSerializerBase {
+	}
+}
