@@ -280,11 +280,14 @@ public class JobTests
         Assert.Equal(77, ProgressionManager.Instance.SaveGameInfo.m_NbGold);
         Assert.True(ProgressionManager.Instance.SaveGameInfo.m_Armor[2].m_Equip);
 
-        using (BinaryWriter writer = new BinaryWriter(File.Create(file)))
+        foreach (string stored in new[] { typeof(string).FullName, "Renamed.SaveGameInfo" })
         {
-            writer.Write(typeof(string).FullName);
+            using (BinaryWriter writer = new BinaryWriter(File.Create(file)))
+            {
+                writer.Write(stored);
+            }
+            Assert.StartsWith("error: InvalidCastException", scene.Run("load " + file));
         }
-        Assert.StartsWith("error: InvalidCastException", scene.Run("load " + file));
         Assert.StartsWith("error: FileNotFoundException", scene.Run("load " + file + ".none"));
         File.Delete(file);
     }

@@ -21,7 +21,7 @@ namespace RenvoTec {
 			Type lValueType = Type.GetType(aBinReader.ReadString());
 			// Subtypes of TValue are accepted, so the cast below holds for any type that passes
 			// this check.
-			if (lValueType != null && !typeof(TValue).IsAssignableFrom(lValueType)) {
+			if (lValueType == null || !typeof(TValue).IsAssignableFrom(lValueType)) {
 				throw new InvalidCastException("Serialized type is not compatible with " + typeof(TValue).FullName);
 			}
 			// The new() constraint covers only TValue, so each stored subtype also needs a public
