@@ -32,7 +32,7 @@ namespace RenvoTec {
 		}
 		public static void Write(BinaryWriter aBinWriter, TValue aValue) {
 			// Stores the runtime type, not TValue, so a subclass is recreated as itself.
-			aBinWriter.Write((aValue as object).GetType().FullName);
+			aBinWriter.Write(aValue.GetType().FullName);
 			aValue.WriteBinary(aBinWriter);
 		}
 		#endregion === STATIC METHODS =======================================================================================================================
